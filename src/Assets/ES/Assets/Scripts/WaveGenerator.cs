@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class WaveGenerator : MonoBehaviour {
+
+    public string type;
+    public bool directionX = true;
+
+    private GameController gameController;
+
+    // Use this for initialization
+    void Start () {
+        gameController = (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
+
+
+        InvokeRepeating("GenerateWave", 2f, 3f);
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+    void GenerateWave()
+    {
+        gameController.CreateWave(transform, type, directionX);
+    }
+}
