@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class JobTests {
@@ -28,6 +29,40 @@ public class JobTests {
 
 	static void Frames(int count, params string[] keys) {
 		for (int i = 0; i < count; i++) Host.Frame(keys);
+	}
+
+	[Fact]
+	public void SplashFadesAndLoadsTheMenu() {
+		Game.Scenes();
+		Host.Load("Splash");
+		Frames(1);
+		var image = GameObject.Find("Splash").GetComponent<Image>();
+		Assert.Equal(0, image.canvasRenderer.GetAlpha());
+		Frames(75);
+		Assert.Equal(1, image.canvasRenderer.GetAlpha(), 3);
+		Frames(75);
+		Assert.Equal(1, image.canvasRenderer.GetAlpha(), 3);
+		Frames(62);
+		Assert.Equal(0.5f, image.canvasRenderer.GetAlpha(), 1);
+		Frames(87);
+		Assert.Null(GameObject.Find("Menu"));
+		Frames(1);
+		Assert.NotNull(GameObject.Find("Menu"));
+	}
+
+	[Fact]
+	public void MenuButtons() {
+		Game.Scenes();
+		Host.Load("Menu");
+		Host.log.Clear();
+		GameObject.Find("Menu").GetComponent<Menu>().NextLevelButton(1);
+		Frames(1);
+		Assert.Equal(["1", "scene THE GAME"], Host.log);
+		Host.Load("Menu");
+		Host.quit = false;
+		GameObject.Find("Menu").GetComponent<Menu>().NextLevelButton(-1);
+		Assert.Equal("Adios!", Host.log[^2]);
+		Assert.True(Host.quit);
 	}
 
 	[Fact]

@@ -52,7 +52,7 @@ namespace UnityEngine {
 		public void AddEvent(string boolName, string function, float period) { eventBool = boolName; eventFunction = function; eventPeriod = period; }
 		void Update() {
 			held = eventBool != null && GetBool(eventBool) ? held + Time.deltaTime : 0;
-			if (held < eventPeriod - 1e-4f) return;
+			if (held == 0 || held < eventPeriod - 1e-4f) return;
 			held = 0;
 			Host.SendAll(gameObject, eventFunction, 0);
 		}
