@@ -27,6 +27,14 @@ public class JobTests {
 		return GameObject.Find("Dog").GetComponent<CharacterMovement>();
 	}
 
+	static CharacterMovement Play() {
+		Game.Scenes();
+		Host.Load("THE GAME");
+		Frames(110);
+		Host.log.Clear();
+		return GameObject.Find("Dog").GetComponent<CharacterMovement>();
+	}
+
 	static void Frames(int count, params string[] keys) {
 		for (int i = 0; i < count; i++) Host.Frame(keys);
 	}
@@ -108,5 +116,19 @@ public class JobTests {
 		Assert.True(animator.GetBool("isGround"));
 		Frames(1, "w");
 		Assert.Equal("sound jump", Host.log.Last());
+	}
+
+	[Fact]
+	public void GlassShattersForAnAmplifiedTriangularWaveOnly() {
+		Play();
+		Frames(1, "j");
+		Frames(100);
+		Assert.NotNull(GameObject.Find("Glass"));
+		Assert.DoesNotContain("sound glass", Host.log);
+		Frames(1, "k");
+		Frames(100);
+		Assert.Contains("sound glass", Host.log);
+		Assert.Null(GameObject.Find("Glass"));
+		Assert.DoesNotContain(Host.objects, o => o.tag == "Triangular");
 	}
 }

@@ -15,7 +15,7 @@ public class Glass : MonoBehaviour
 
     }
 
-    void OnCollisionEneter2D(Collider2D other)
+    void OnCollisionEnter2D(Collision2D other)
     {
         if (other.transform.tag == "Triangular" && other.gameObject.GetComponent<WaveMovement>().isAmplified)
         {
@@ -25,7 +25,7 @@ public class Glass : MonoBehaviour
         }
         else
         {
-            Physics2D.IgnoreCollision(other, GetComponent<Collider2D>(), true);
+            Physics2D.IgnoreCollision(other.collider, GetComponent<Collider2D>(), true);
         }
     }
 }
