@@ -170,7 +170,7 @@ namespace UnityEngine {
 		}
 
 		static void Broadcast(string message) {
-			foreach (var o in objects.ToArray()) SendAll(o, message);
+			foreach (var c in objects.SelectMany(o => o.components).Where(c => c.started).ToArray()) Send(c, message);
 		}
 
 		public static void SendAll(GameObject target, string message, params object[] args) {
