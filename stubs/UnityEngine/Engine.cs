@@ -61,7 +61,7 @@ namespace UnityEngine {
 			Host.objects.Add(this);
 		}
 		public T AddComponent<T>() where T : Component, new() {
-			var c = new T { gameObject = this, name = name };
+			var c = new T { gameObject = this };
 			components.Add(c);
 			return c;
 		}
@@ -173,7 +173,7 @@ namespace UnityEngine {
 			foreach (var c in objects.SelectMany(o => o.components).Where(c => c.started).ToArray()) Send(c, message);
 		}
 
-		public static void SendAll(GameObject target, string message, params object[] args) {
+		internal static void SendAll(GameObject target, string message, params object[] args) {
 			foreach (var c in target.components.ToArray()) Send(c, message, args);
 		}
 

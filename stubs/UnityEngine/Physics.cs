@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine {
 	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Impulse }
 
 	public class Rigidbody2D : Component {
 		public RigidbodyType2D bodyType;
