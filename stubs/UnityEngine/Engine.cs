@@ -144,12 +144,12 @@ namespace UnityEngine {
 			fresh.ForEach(c => Send(c, "Awake"));
 			fresh.ForEach(c => Send(c, "Start"));
 			foreach (var r in routines.ToArray())
-				if (r.due <= Time.time + 1e-4f) Resume(r);
+				if (Due(r.due)) Resume(r);
 			Broadcast("FixedUpdate");
 			Physics2D.Step();
 			Broadcast("Update");
 			Broadcast("LateUpdate");
-			objects.RemoveAll(o => o.destroyAt <= Time.time + 1e-4f);
+			objects.RemoveAll(o => Due(o.destroyAt));
 			frame++;
 			if (next != null) {
 				var scene = next;
@@ -157,6 +157,8 @@ namespace UnityEngine {
 				Load(scene);
 			}
 		}
+
+		static bool Due(float at) => at <= Time.time + 1e-4f;
 
 		internal static void Run(MonoBehaviour owner, IEnumerator it) {
 			var r = new Routine { owner = owner, it = it };
