@@ -80,7 +80,7 @@ public class JobTests {
 		var animator = dog.GetComponent<Animator>();
 		float y = dog.transform.position.y;
 		Host.log.Clear();
-		Frames(1, "w");
+		Frames(2, "w");
 		Assert.Equal(["sound jump"], Host.log.Select(l => l[..10]));
 		Assert.True(animator.GetBool("JumpL"));
 		Assert.False(animator.GetBool("isGround"));
@@ -89,15 +89,15 @@ public class JobTests {
 		Frames(1);
 		Assert.True(dog.transform.position.y > y);
 		Assert.False(animator.GetBool("JumpL"));
-		Frames(1, "w");
+		Frames(2, "w");
 		Assert.Single(Host.log);
-		Frames(1, "s");
+		Frames(2, "s");
 		Assert.True(dog.GetComponent<Rigidbody2D>().velocity.y < 0);
 		Frames(20);
 		Assert.Equal(y, dog.transform.position.y, 3);
 		Assert.Contains("sound ground", Host.log.Last());
 		Assert.True(animator.GetBool("isGround"));
-		Frames(1, "w");
+		Frames(2, "w");
 		Assert.Contains("sound jump", Host.log.Last());
 	}
 
@@ -120,9 +120,11 @@ public class JobTests {
 	public void BarkMakesAWaveToTheSideTheDogFaces() {
 		var dog = Play();
 		var animator = dog.GetComponent<Animator>();
+		var controller = GameObject.Find("GameController").GetComponent<GameController>();
+		controller.w0sounds = Enumerable.Repeat(controller.w0sounds[0], 50).ToArray();
 		foreach (var (face, key, type, clip) in new[] { ("d", "h", "Sinusoidal", "sine"), ("a", "j", "Cubic", "cube"), ("d", "k", "Triangular", "triangle") }) {
 			Frames(1, face);
-			Frames(1, key);
+			Frames(2, key);
 			Assert.True(animator.GetBool("Bark"));
 			Frames(15);
 			Assert.False(animator.GetBool("Bark"));
@@ -178,7 +180,7 @@ public class JobTests {
 	[Fact]
 	public void WavesAreAmplifiedAndStopped() {
 		Play();
-		Frames(1, "h");
+		Frames(2, "h");
 		Frames(15);
 		var wave = Host.objects.Last();
 		Frames(25);
@@ -188,7 +190,7 @@ public class JobTests {
 		Frames(30);
 		Assert.Equal(Color.white, wave.GetComponent<SpriteRenderer>().color);
 		Frames(31, "a");
-		Frames(1, "j");
+		Frames(2, "j");
 		Frames(150);
 		var left = Host.objects.Last(o => o.tag == "Cubic").transform;
 		float x = left.position.x;
@@ -202,6 +204,7 @@ public class JobTests {
 		Play();
 		var a = Wave("Sinusoidal", -12, 6, true).transform;
 		var b = Wave("Sinusoidal", 12, 6, false).transform;
+		Wave("Cubic", 30, 20, true);
 		GameObject wave = null;
 		for (int i = 0; i < 200 && wave == null; i++) {
 			Frames(1);
@@ -265,6 +268,7 @@ public class JobTests {
 		Assert.Equal("theme", music.clip.name);
 		Frames(20, "a");
 		Assert.Equal("environment", music.clip.name);
+		Assert.True(music.isPlaying);
 	}
 
 	[Fact]
@@ -272,7 +276,7 @@ public class JobTests {
 		Play();
 		var diamond = GameObject.Find("Diamond");
 		Frames(1, "a");
-		Frames(1, "h");
+		Frames(2, "h");
 		Frames(15);
 		var wave = Host.objects.Last();
 		Frames(120);
@@ -304,13 +308,14 @@ public class JobTests {
 	[Fact]
 	public void GlassShattersForAnAmplifiedTriangularWaveOnly() {
 		Play();
-		Frames(1, "j");
+		Frames(2, "j");
 		Frames(100);
 		Assert.NotNull(GameObject.Find("Glass"));
 		Assert.DoesNotContain("sound glass", Host.log);
-		Frames(1, "k");
-		Frames(100);
-		Assert.Contains("sound glass", Host.log);
+		Frames(2, "k");
+		for (int i = 0; i < 100 && !Host.log.Contains("sound glass"); i++) Frames(1);
+		Assert.NotNull(GameObject.Find("Glass"));
+		Frames(25);
 		Assert.Null(GameObject.Find("Glass"));
 		Assert.DoesNotContain(Host.objects, o => o.tag == "Triangular");
 	}
@@ -318,7 +323,7 @@ public class JobTests {
 	[Fact]
 	public void RopeMovesAWaveToItsExit() {
 		Play();
-		Frames(1, "j");
+		Frames(2, "j");
 		Frames(15);
 		var wave = Host.objects.Last().transform;
 		for (int i = 0; i < 200 && wave.position.y < 3; i++) Frames(1);

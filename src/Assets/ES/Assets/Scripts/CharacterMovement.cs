@@ -16,6 +16,7 @@ public class CharacterMovement : MonoBehaviour {
     private Animator m_Anim;
     private bool createWave = false;
     private bool lookingLeft = false;
+    private bool jumpKey, fallKey, sinusoidalKey, cubicKey, triangularKey;
 
     void Awake () {
         m_Anim = GetComponent<Animator>();
@@ -53,7 +54,11 @@ public class CharacterMovement : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		
+		jumpKey |= Input.GetKeyDown("w");
+		fallKey |= Input.GetKeyDown("s");
+		sinusoidalKey |= Input.GetKeyDown("h") || Input.GetKeyDown("joystick button 1");
+		cubicKey |= Input.GetKeyDown("j") || Input.GetKeyDown("joystick button 2");
+		triangularKey |= Input.GetKeyDown("k") || Input.GetKeyDown("joystick button 3");
 	}
 
 	void FixedUpdate()
@@ -78,7 +83,7 @@ public class CharacterMovement : MonoBehaviour {
             transform.position = Vector3.MoveTowards(transform.position, new Vector3(transform.position.x + 1, transform.position.y, transform.position.z), step);
 		}
 
-        if (Input.GetKeyDown("w") || Input.GetKey("joystick button 0")) //Jump
+        if (jumpKey || Input.GetKey("joystick button 0")) //Jump
         {
             if (!isInAir)
             {
@@ -92,7 +97,7 @@ public class CharacterMovement : MonoBehaviour {
             }
         }
 
-        if (Input.GetKeyDown("s")) //FallFast
+        if (fallKey) //FallFast
         {
             if (isInAir)
             {
@@ -100,7 +105,7 @@ public class CharacterMovement : MonoBehaviour {
             }
         }
 
-        if (Input.GetKeyDown("h") || Input.GetKeyDown("joystick button 1")) //Bark
+        if (sinusoidalKey) //Bark
         {
             if (!isInAir)
             {
@@ -113,7 +118,7 @@ public class CharacterMovement : MonoBehaviour {
             }
         }
 
-        if (Input.GetKeyDown("j") || Input.GetKeyDown("joystick button 2")) //Bark
+        if (cubicKey) //Bark
         {
             if (!isInAir)
             {
@@ -126,7 +131,7 @@ public class CharacterMovement : MonoBehaviour {
             }
         }
 
-        if (Input.GetKeyDown("k") || Input.GetKeyDown("joystick button 3")) //Bark
+        if (triangularKey) //Bark
         {
             if (!isInAir)
             {
@@ -138,6 +143,7 @@ public class CharacterMovement : MonoBehaviour {
                 }
             }
         }
+        jumpKey = fallKey = sinusoidalKey = cubicKey = triangularKey = false;
     }
 
     void CreateWave(string type)

@@ -20,6 +20,7 @@ public class GameController : MonoBehaviour {
     public void ChangeMusic()
     {
         camera.GetComponent<AudioSource>().clip = enviriomentS;
+        camera.GetComponent<AudioSource>().Play();
     }
 
     public void CreateWave (Transform origin, string waveType, bool directionRight) {
@@ -33,11 +34,11 @@ public class GameController : MonoBehaviour {
             break;
             case "Cubic":
                     outputWave = wave1;
-                    outputSound = w1sounds[i];
+                    outputSound = w1sounds[Random.Range(0, w1sounds.Length)];
             break;
             case "Triangular":
                     outputWave = wave2;
-                    outputSound = w2sounds[i];
+                    outputSound = w2sounds[Random.Range(0, w2sounds.Length)];
             break;
 
                 default:
@@ -59,6 +60,9 @@ public class GameController : MonoBehaviour {
 
     public void CreateCollisionWave (Transform wave1, Transform wave2, string waveType, bool directionRight)
     {
+        outputWave = waveType == "Cubic" ? this.wave1 : waveType == "Triangular" ? this.wave2 : wave0;
+        AudioClip[] sounds = waveType == "Cubic" ? w1sounds : waveType == "Triangular" ? w2sounds : w0sounds;
+        outputSound = sounds[Random.Range(0, sounds.Length)];
         GameObject wave = Instantiate(outputWave, ((wave1.position + wave2.position)/2) + new Vector3(0, 0, 0), transform.rotation);
         wave.GetComponent<WaveMovement>().directionX = true;
         wave.GetComponent<AudioSource>().PlayOneShot(outputSound);

@@ -91,7 +91,7 @@ public class WaveMovement : MonoBehaviour {
             {
                 if (isAmplified)
                 {
-                    Destroy(other.gameObject);
+                    Destroy(other.gameObject, other.gameObject.GetComponent<Glass>().audioClip.length);
                     Destroy(gameObject);
                 }
             }
