@@ -314,6 +314,7 @@ public class JobTests {
 		Assert.DoesNotContain("sound glass", Host.log);
 		Frames(2, "k");
 		for (int i = 0; i < 100 && !Host.log.Contains("sound glass"); i++) Frames(1);
+		Assert.Contains("sound glass", Host.log);
 		Assert.NotNull(GameObject.Find("Glass"));
 		Frames(25);
 		Assert.Null(GameObject.Find("Glass"));
