@@ -23,7 +23,7 @@ public class GameController : MonoBehaviour {
         camera.GetComponent<AudioSource>().Play();
     }
 
-    public void CreateWave (Transform origin, string waveType, bool directionRight) {
+    public void CreateWave (Transform origin, string waveType, bool directionLeft) {
         int i = Random.Range(0, w0sounds.Length);
 
         switch (waveType)
@@ -46,7 +46,7 @@ public class GameController : MonoBehaviour {
                     break;
         }
 
-        if (!directionRight) {
+        if (!directionLeft) {
             GameObject wave = Instantiate(outputWave, origin.position + new Vector3(0.5f, 0, 0), transform.rotation);
             wave.GetComponent<WaveMovement>().directionX = true;
             wave.GetComponent<AudioSource>().PlayOneShot(outputSound);
