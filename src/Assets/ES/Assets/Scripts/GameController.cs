@@ -24,13 +24,11 @@ public class GameController : MonoBehaviour {
     }
 
     public void CreateWave (Transform origin, string waveType, bool directionLeft) {
-        int i = Random.Range(0, w0sounds.Length);
-
         switch (waveType)
         {
             case "Sinusoidal":
                     outputWave = wave0;
-                    outputSound = w0sounds[i];
+                    outputSound = w0sounds[Random.Range(0, w0sounds.Length)];
             break;
             case "Cubic":
                     outputWave = wave1;
@@ -63,7 +61,7 @@ public class GameController : MonoBehaviour {
         outputWave = waveType == "Cubic" ? this.wave1 : waveType == "Triangular" ? this.wave2 : wave0;
         AudioClip[] sounds = waveType == "Cubic" ? w1sounds : waveType == "Triangular" ? w2sounds : w0sounds;
         outputSound = sounds[Random.Range(0, sounds.Length)];
-        GameObject wave = Instantiate(outputWave, ((wave1.position + wave2.position)/2) + new Vector3(0, 0, 0), transform.rotation);
+        GameObject wave = Instantiate(outputWave, (wave1.position + wave2.position)/2, transform.rotation);
         wave.GetComponent<WaveMovement>().directionX = true;
         wave.GetComponent<AudioSource>().PlayOneShot(outputSound);
         wave.GetComponent<Collider2D>().enabled = false;
