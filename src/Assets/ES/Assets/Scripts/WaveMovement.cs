@@ -59,7 +59,7 @@ public class WaveMovement : MonoBehaviour {
         {
             move = false;
         }
-        if (other.tag == ("Reflect"))
+        if (other.tag == "Reflect")
         {
             if (directionX)
             {
@@ -84,7 +84,7 @@ public class WaveMovement : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D other) {
 
         checkWaveCollision(other);
-        ticTacToe(other);
+        rockPaperScissors(other);
 
         if (other.transform.tag == "Glass") {
             if (tag == "Triangular")
@@ -111,7 +111,7 @@ public class WaveMovement : MonoBehaviour {
         Physics2D.IgnoreCollision(other.collider, GetComponent<Collider2D>(), false);
     }
 
-    void ticTacToe(Collision2D other) {
+    void rockPaperScissors(Collision2D other) {
 
         switch (other.gameObject.tag)
         {
