@@ -8,8 +8,8 @@ public class CharacterMovement : MonoBehaviour {
     private AudioClip outputSound;
     private AudioSource audioComponent;
     private bool walking = false;
-    private float fireSpellStart = 0.0F;
-    private float fireSpellCooldown = 2.0F;
+    private float barkStart = 0.0F;
+    private float barkCooldown = 2.0F;
     private string waveType;
     private bool isInAir = false;
     private GameController gameController;
@@ -109,9 +109,9 @@ public class CharacterMovement : MonoBehaviour {
         {
             if (!isInAir)
             {
-                if (Time.time > fireSpellStart + fireSpellCooldown)
+                if (Time.time > barkStart + barkCooldown)
                 {
-                    fireSpellStart = Time.time;
+                    barkStart = Time.time;
                     m_Anim.SetBool("Bark", true);
                     StartCoroutine("Bark", "Sinusoidal");
                 }
@@ -122,9 +122,9 @@ public class CharacterMovement : MonoBehaviour {
         {
             if (!isInAir)
             {
-                if (Time.time > fireSpellStart + fireSpellCooldown)
+                if (Time.time > barkStart + barkCooldown)
                 {
-                    fireSpellStart = Time.time;
+                    barkStart = Time.time;
                     m_Anim.SetBool("Bark", true);
                     StartCoroutine("Bark", "Cubic");
                 }
@@ -135,9 +135,9 @@ public class CharacterMovement : MonoBehaviour {
         {
             if (!isInAir)
             {
-                if (Time.time > fireSpellStart + fireSpellCooldown)
+                if (Time.time > barkStart + barkCooldown)
                 {
-                    fireSpellStart = Time.time;
+                    barkStart = Time.time;
                     m_Anim.SetBool("Bark", true);
                     StartCoroutine("Bark", "Triangular");
                 }
