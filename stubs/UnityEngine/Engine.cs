@@ -23,7 +23,6 @@ namespace UnityEngine {
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		internal Component Copy(GameObject owner) {
 			var c = (Component)MemberwiseClone();
 			c.id = ++count;
@@ -66,7 +65,6 @@ namespace UnityEngine {
 			return c;
 		}
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public static GameObject Find(string name) => Host.objects.Find(o => o.name == name);
 		internal GameObject Clone(Vector3 position, Quaternion rotation) {
 			var clone = new GameObject(name + "(Clone)") { tag = tag };

@@ -25,7 +25,7 @@ public class CharacterMovement : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        gameController = (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
+        gameController = GameObject.Find("GameController").GetComponent<GameController>();
     }
 
     IEnumerator Bark(string type)

@@ -9,7 +9,7 @@ public class WaveGenerator : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        gameController = (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
+        gameController = GameObject.Find("GameController").GetComponent<GameController>();
 
 
         InvokeRepeating("GenerateWave", 2f, 3f);

@@ -14,7 +14,7 @@ public class WaveMovement : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        gameController = (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
+        gameController = GameObject.Find("GameController").GetComponent<GameController>();
 
 
     }
